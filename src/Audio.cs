@@ -1,0 +1,159 @@
+using System.Collections.Generic;
+using Microsoft.Xna.Framework.Audio;
+
+namespace Heavy_Payload
+{
+    public delegate void AsyncDelegate();
+
+    public delegate void AudioDelegate();
+
+    public class Audio
+    {
+        /// <summary>
+        /// One fixed size pool of instances per sound name, shared by all Audio objects; a name
+        /// missing from this table makes Play throw a KeyNotFoundException.
+        /// </summary>
+        protected static Dictionary<string, SoundEffectInstance[]> soundEffectInstances;
+
+        protected string name;
+        protected SoundEffect soundEffect;
+
+        protected float volume;
+        protected float pitch;
+        protected float pan;
+        protected bool looped;
+
+        protected AudioDelegate playAudioDelegate;
+        protected AudioDelegate pauseAudioDelegate;
+        protected AudioDelegate resumeAudioDelegate;
+        protected AudioDelegate stopAudioDelegate;
+        
+        static Audio()
+        {
+            Audio.soundEffectInstances = new Dictionary<string, SoundEffectInstance[]>();
+            // Pool size caps how many copies of a sound can overlap; a Play with every slot busy
+            // is silently dropped.
+            Audio.soundEffectInstances["Background"] = new SoundEffectInstance[5];
+            Audio.soundEffectInstances["Explo1"] = new SoundEffectInstance[20];
+            Audio.soundEffectInstances["Explo2"] = new SoundEffectInstance[20];
+            Audio.soundEffectInstances["Explo3"] = new SoundEffectInstance[20];
+            Audio.soundEffectInstances["Explo4"] = new SoundEffectInstance[20];
+            Audio.soundEffectInstances["Fire"] = new SoundEffectInstance[100];
+            Audio.soundEffectInstances["UI_Misc08"] = new SoundEffectInstance[5];
+            Audio.soundEffectInstances["UI_Misc12"] = new SoundEffectInstance[5];
+            Audio.soundEffectInstances["UI_Misc17"] = new SoundEffectInstance[5];
+        }
+
+        public Audio(string name)
+        {
+            this.name = name;
+            // Every Audio loads its own SoundEffect, but pooled instances are created from
+            // whichever object first fills a slot, so the looped flag comes from that first
+            // object.
+            this.soundEffect = Engine.ContentManager.Load<SoundEffect>("Sounds/" + name);
+            this.looped = false;
+            CreateDelegates();
+        }
+
+        public Audio(string name, bool looped)
+        {
+            this.name = name;
+            this.soundEffect = Engine.ContentManager.Load<SoundEffect>("Sounds/" + name);
+            this.looped = looped;
+            CreateDelegates();
+        }
+
+        /// <summary>
+        /// The delegates are built once and reused so queued requests all point to the same handler
+        /// objects.
+        /// </summary>
+        protected void CreateDelegates()
+        {
+            this.playAudioDelegate = new AudioDelegate(AudioEventHandler_Play);
+            this.pauseAudioDelegate = new AudioDelegate(AudioEventHandler_Pause);
+            this.resumeAudioDelegate = new AudioDelegate(AudioEventHandler_Resume);
+            this.stopAudioDelegate = new AudioDelegate(AudioEventHandler_Stop);
+        }
+
+        public void Play()
+        {
+            Play(1.0f, 0.0f, 0.0f);
+        }
+
+        /// <summary>
+        /// Values are stored on the object and read when the queued handler runs, so a second Play
+        /// before then overwrites the first call's settings.
+        /// </summary>
+        public void Play(float volume, float pitch, float pan)
+        {
+            this.volume = volume;
+            this.pitch = pitch;
+            this.pan = pan;
+            Engine.AudioManager.Add(this.playAudioDelegate);
+        }
+
+        public void Pause()
+        {
+            Engine.AudioManager.Add(this.pauseAudioDelegate);
+        }
+
+        public void Resume()
+        {
+            Engine.AudioManager.Add(this.resumeAudioDelegate);
+        }
+        
+        public void Stop()
+        {
+            Engine.AudioManager.Add(this.stopAudioDelegate);
+        }
+
+        /// <summary>
+        /// Reuses the first empty or stopped slot; paused or playing instances are left alone.
+        /// Volume, pitch and pan are reset on every reuse.
+        /// </summary>
+        protected void AudioEventHandler_Play()
+        {
+            SoundEffectInstance[] si = Audio.soundEffectInstances[this.name];
+            for (int i = 0; i < si.Length; i++)
+            {
+                if ((si[i] == null) || (si[i].State == SoundState.Stopped))
+                {
+                    if (si[i] == null)
+                    {
+                        si[i] = this.soundEffect.CreateInstance();
+                        si[i].IsLooped = this.looped;
+                    }
+                    si[i].Volume = this.volume;
+                    si[i].Pitch = this.pitch;
+                    si[i].Pan = this.pan;
+                    si[i].Play();
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Pause, Resume and Stop are queued like Play but their handlers do nothing.
+        /// </summary>
+        protected void AudioEventHandler_Pause()
+        {
+        }
+
+        protected void AudioEventHandler_Resume()
+        {
+        }
+        
+        protected void AudioEventHandler_Stop()
+        {
+        }
+
+        public void Dispose()
+        {
+            if (this.soundEffect != null)
+            {
+                this.soundEffect.Dispose();
+                this.soundEffect = null;
+            }
+        }
+    }
+}
