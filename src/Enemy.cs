@@ -39,6 +39,13 @@ namespace Heavy_Payload
         protected Objective.Patterns fPattern;
         protected int fPatternTimer;
 
+        /// <summary>
+        /// An airborne enemy.
+        /// </summary>
+        public Enemy(int aDifficulty, string aName, Color aColor) : this(aDifficulty, aName, aColor, false)
+        {
+        }
+
         public Enemy(int aDifficulty, string aName, Color aColor, bool aGround)
         {
             // Difficulty 0 gives 0.75 and difficulty 17 gives 1.0, so weaker settings slow bullets
