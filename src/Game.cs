@@ -556,8 +556,8 @@ namespace Heavy_Payload
                                 case 2: //Success
                                 {
                                     lValue = fOptionMenu.GetSelectedValue(0);
-                                    // Any value other than "SIMPLE" counts as VERBOSE.
-                                    Settings.TargetModes lMode = (lValue == "SIMPLE") ? Settings.TargetModes.SIMPLE : Settings.TargetModes.VERBOSE;
+                                    // Any value other than "SIMPLE" counts as Advanced.
+                                    Settings.TargetModes lMode = (lValue == "SIMPLE") ? Settings.TargetModes.Simple : Settings.TargetModes.Advanced;
                                     lValue = fOptionMenu.GetSelectedValue(1);
                                     // The volume item holds a whole percentage, e.g. "80" becomes
                                     // a master volume of 0.8.

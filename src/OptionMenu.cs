@@ -28,7 +28,7 @@ namespace Heavy_Payload
             int s1 = AddItem("SIMPLE", new Vector2(0, 0));
             AddItem(s1, "CROSSHAIRS");
 
-            string condition = (Engine.Settings.TargetMode == TargetModes.SIMPLE) ? "SIMPLE" : "CROSSHAIRS";
+            string condition = (Engine.Settings.TargetMode == Settings.TargetModes.Simple) ? "SIMPLE" : "CROSSHAIRS";
 
             // Finds the option whose text matches the saved target mode; with no match the default
             // selection stays.

@@ -12,9 +12,10 @@ namespace Heavy_Payload
         // enumerations
         public enum Levels { Locked, Unlocked, Complete }
         /// <summary>
-        /// The target mode decides which of the two level and score sets the menus read from.
+        /// How the guns aim: Simple fires where the right stick points, with no crosshairs;
+        /// Advanced fires at the crosshairs with the mouse's left button or the right trigger.
         /// </summary>
-        public enum TargetModes { Arcade, Advanced }
+        public enum TargetModes { Simple, Advanced }
 
         // fields
         protected bool fFullscreen;
@@ -89,7 +90,7 @@ namespace Heavy_Payload
             Width = 1920;
             Height = 1080;
 
-            TargetMode = TargetModes.Arcade;
+            TargetMode = TargetModes.Simple;
             Volume = 0.8f;
 
 
