@@ -41,20 +41,23 @@ namespace Heavy_Payload
 			thread.SetProcessorAffinity(AudioManager.ProcessorAffinity);
 			while (true)
 			{
-				// Polls every 10 ms while the queue is empty. The queue has no lock, so Add and
-				// the dequeue can run concurrently.
+				// Polls every 10 ms while the queue is empty. Add and the dequeue take the lock on
+				// the queue, as AsyncManager does.
 				while (queue.Count == 0)
 				{
 					Thread.Sleep(10);
 				}
-				AudioDelegate DelegateAudioMethod = queue.Dequeue();
+				AudioDelegate DelegateAudioMethod;
+				lock (queue)
+					DelegateAudioMethod = queue.Dequeue();
 				DelegateAudioMethod();
 			}
 		}
 
 		public void Add(AudioDelegate audioEventHandler)
 		{
-			queue.Enqueue(audioEventHandler);
+			lock (queue)
+				queue.Enqueue(audioEventHandler);
 		}
 	}
 }
