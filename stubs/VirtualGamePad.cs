@@ -12,7 +12,8 @@ namespace Stubs
     public static class VirtualGamePad
     {
         /// <summary>
-        /// SDL's game controller buttons with the pad buttons and the keys behind them.
+        /// SDL's game controller buttons with the pad buttons and the keys behind them; the game
+        /// reads the arrows itself, so the d-pad has none.
         /// </summary>
         private static readonly (int Button, Buttons Pad, Keys Key)[] fButtons =
         {
@@ -20,6 +21,10 @@ namespace Stubs
             (1, Buttons.B, Keys.L),
             (3, Buttons.Y, Keys.I),
             (6, Buttons.Start, Keys.Space),
+            (11, Buttons.DPadUp, Keys.None),
+            (12, Buttons.DPadDown, Keys.None),
+            (13, Buttons.DPadLeft, Keys.None),
+            (14, Buttons.DPadRight, Keys.None),
         };
 
         private static bool fEnabled;
