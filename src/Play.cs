@@ -336,7 +336,8 @@ namespace Heavy_Payload
         // Spawn
         spawn();
 
-        // Update all enemies
+        // Update all enemies; the spawner adds to the list from its own thread
+        lock( fEnemies )
         for( i = fEnemies.Count - 1; i >= 0; --i )
         {
           // Update enemy
@@ -619,6 +620,7 @@ namespace Heavy_Payload
       for( i = 0; i < fTiles.Count; ++i )
         fTiles[i].Draw( aGameTime );
 
+      lock( fEnemies )
       for( i = 0; i < fEnemies.Count; ++i )
         fEnemies[i].Draw( aGameTime );
 
@@ -643,7 +645,7 @@ namespace Heavy_Payload
     private void spawn()
     {
       // Spawning runs through the async manager, so spawnDelegate's timers and list edits happen
-      // on its schedule, not inline.
+      // on its schedule, not inline; it takes the lock on fEnemies to add.
       Engine.AsyncManager.Add( fAsyncDelegate );
     }
 
@@ -810,7 +812,7 @@ namespace Heavy_Payload
         // Ground units whose sprite falls outside the mission box are dropped, so a group can end
         // up smaller than aCount.
         if( enemy.Sprite.Intersect( fBoundingPoint, fBoundingSize ) )
-          fEnemies.Add( enemy );
+          lock( fEnemies ) fEnemies.Add( enemy );
       }
 
       fLastGround = "Bunker";
@@ -864,7 +866,7 @@ namespace Heavy_Payload
         enemy.Sprite.Rotation = rotation;
 
         if( enemy.Sprite.Intersect( fBoundingPoint, fBoundingSize ) )
-          fEnemies.Add( enemy );
+          lock( fEnemies ) fEnemies.Add( enemy );
       }
 
       fLastGround = "Tank";
@@ -901,7 +903,7 @@ namespace Heavy_Payload
         enemy.Sprite.Rotation = rotation;
 
         if( enemy.Sprite.Intersect( fBoundingPoint, fBoundingSize ) )
-          fEnemies.Add( enemy );
+          lock( fEnemies ) fEnemies.Add( enemy );
       }
 
       fLastGround = "AntiAir";
@@ -974,7 +976,7 @@ namespace Heavy_Payload
         }
         enemy.Sprite.Rotation = rotation2;
         // Aircraft skip the bounding check that ground units have and are always added.
-        fEnemies.Add( enemy );
+        lock( fEnemies ) fEnemies.Add( enemy );
       }
 
       fLastAir = aType;
