@@ -7,7 +7,9 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Threading;
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Stubs;
@@ -25,6 +27,7 @@ namespace Heavy_Payload.Tests
         /// </summary>
         private static readonly BlockingCollection<Action> fGames = StartGameThread();
         private readonly SemaphoreSlim fDone = new SemaphoreSlim(0);
+        private static readonly List<Game> fEndedGames = new List<Game>();
         private readonly SemaphoreSlim fPaused = new SemaphoreSlim(0);
         private readonly SemaphoreSlim fGo = new SemaphoreSlim(0);
         private int fFrames;
@@ -33,6 +36,7 @@ namespace Heavy_Payload.Tests
         private bool fEnded;
         private Exception fError;
         private Action fAction;
+        private bool fOwnStorage;
 
         public Game Game { get; private set; }
 
@@ -48,6 +52,7 @@ namespace Heavy_Payload.Tests
         /// </summary>
         public GameRun() : this(Path.Combine(Path.GetTempPath(), "heavy-payload-tests", Guid.NewGuid().ToString("N")))
         {
+            fOwnStorage = true;
         }
 
         /// <summary>
@@ -64,6 +69,14 @@ namespace Heavy_Payload.Tests
             Engine.StorageDeviceSelected = false;
             Engine.StorageDevice = null;
             Guide.IsTrialMode = true;
+            foreach (SoundEffectInstance[] lSlots in AudioPool.Values)
+            {
+                for (int i = 0; i < lSlots.Length; i++)
+                {
+                    lSlots[i]?.Stop();
+                    lSlots[i] = null;
+                }
+            }
             VirtualGamePad.Move(Vector2.Zero, Vector2.Zero);
             Storage = aStorage;
             Directory.CreateDirectory(Storage);
@@ -86,9 +99,11 @@ namespace Heavy_Payload.Tests
             {
                 fError = e;
             }
-            // The game is not disposed: its sounds stay in Audio's shared pool and its spawner
-            // thread may still be loading content, as they would in the one game of a real run.
+            // The game is not disposed, nor left to the finalizers: its sounds stay in Audio's
+            // shared pool and its spawner thread may still load content, and SDL's window and GL
+            // context must not be torn down from another thread.
             fEnded = true;
+            fEndedGames.Add(Game);
             fPaused.Release();
             fDone.Release();
         }
@@ -188,6 +203,12 @@ namespace Heavy_Payload.Tests
             return aCondition();
         }
 
+        /// <summary>
+        /// Audio's shared pool of sound instances, by sound name.
+        /// </summary>
+        public static Dictionary<string, SoundEffectInstance[]> AudioPool =>
+            (Dictionary<string, SoundEffectInstance[]>)FindField(typeof(Audio), "soundEffectInstances").GetValue(null);
+
         public Game.States State => Get<Game.States>(Game, "fState");
 
         public Play Play => Get<Play>(Game, "fPlay");
@@ -239,13 +260,14 @@ namespace Heavy_Payload.Tests
         /// </summary>
         public Enemy BombTarget()
         {
-            Enemy lTarget = Get<System.Collections.Generic.List<Enemy>>(Play, "fEnemies").Find(e => e is Target);
+            Enemy lTarget = Get<List<Enemy>>(Play, "fEnemies").Find(e => e is Target);
             Do(() =>
             {
                 // Bombs land 150 units up the view from where they drop.
                 Vector2 lDrop = lTarget.Sprite.Position + Vector2.Transform(new Vector2(0.0f, 150.0f), Matrix.CreateRotationZ(Engine.Camera.Rotation));
                 Engine.Camera.Position = lDrop;
                 Player.Plane.Position = lDrop;
+                Player.Plane.Velocity = Vector2.Zero;
             });
             VirtualGamePad.Press(Buttons.LeftTrigger);
             Frames(40);
@@ -318,7 +340,8 @@ namespace Heavy_Payload.Tests
                 fGo.Release();
             }
             fDone.Wait();
-            Directory.Delete(Storage, true);
+            if (fOwnStorage)
+                Directory.Delete(Storage, true);
         }
     }
 }

@@ -25,9 +25,8 @@ namespace Heavy_Payload.Tests
                 Start lStart = GameRun.Get<Start>(lRun.Game, "fStart");
                 Assert.Equal("Press START to Play", GameRun.Get<List<FontSprite>>(lStart, "fLabels")[0].Text);
                 Assert.NotNull(GameRun.Get<Audio>(lRun.Game, "fBackgroundAudio"));
-                Dictionary<string, SoundEffectInstance[]> lPool = (Dictionary<string, SoundEffectInstance[]>)typeof(Audio)
-                    .GetField("soundEffectInstances", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-                Assert.True(lRun.Until(() => lPool["Background"][0] != null && lPool["Background"][0].IsLooped && lPool["Background"][0].State == SoundState.Playing, 30));
+                SoundEffectInstance[] lMusic = GameRun.AudioPool["Background"];
+                Assert.True(lRun.Until(() => lMusic[0] != null && lMusic[0].IsLooped && lMusic[0].State == SoundState.Playing, 600));
 
                 // The title waits for START on a pad.
                 lRun.Frames(10);
