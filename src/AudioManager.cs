@@ -50,7 +50,8 @@ namespace Heavy_Payload
 				AudioDelegate DelegateAudioMethod;
 				lock (queue)
 					DelegateAudioMethod = queue.Dequeue();
-				DelegateAudioMethod();
+				if (Engine.Ready)
+					DelegateAudioMethod();
 			}
 		}
 

@@ -601,6 +601,14 @@ namespace Heavy_Payload
             base.Update(aGameTime);
         }
 
+        protected override void OnExiting(object aSender, ExitingEventArgs aArgs)
+        {
+            // The audio thread plays only while Ready, so it leaves the sounds alone once the game
+            // is exiting and disposes them.
+            Engine.Ready = false;
+            base.OnExiting(aSender, aArgs);
+        }
+
         protected override void Draw(GameTime aGameTime)
         {
             Engine.BeginScene();
