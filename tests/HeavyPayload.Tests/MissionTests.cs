@@ -81,11 +81,11 @@ namespace Heavy_Payload.Tests
                 VirtualGamePad.Release(Buttons.LeftTrigger);
                 Assert.True(lRun.Until(() => lPlayer.BombCoolDown == 300, 24 * 6));
                 Assert.Equal(0, lPlayer.BombHeat);
-                int lBombs = lPlayer.Bombs.Count;
                 VirtualGamePad.Press(Buttons.LeftTrigger);
                 lRun.Frames(100);
                 VirtualGamePad.Release(Buttons.LeftTrigger);
-                Assert.True(lPlayer.Bombs.Count <= lBombs);
+                Assert.Equal(0, lPlayer.BombHeat);
+                Assert.InRange(lPlayer.BombCoolDown, 190, 210);
             }
         }
 
