@@ -39,12 +39,6 @@ namespace Heavy_Payload.Tests
         private bool fOwnStorage;
 
         public Game Game { get; private set; }
-
-        /// <summary>
-        /// Whether every frame is drawn; drawing on the software renderer is slow, so otherwise
-        /// only one frame in 60 is.
-        /// </summary>
-        public bool Draw { get; set; }
         public string Storage { get; }
 
         /// <summary>
@@ -132,7 +126,8 @@ namespace Heavy_Payload.Tests
 
             public override void Update(GameTime aGameTime)
             {
-                if (!fRun.Draw && ++fRun.fCount % 60 != 0)
+                // Drawing on the software renderer is slow: one frame in 60 is drawn.
+                if (++fRun.fCount % 60 != 0)
                     Game.SuppressDraw();
                 if (--fRun.fFrames > 0)
                     return;
@@ -311,11 +306,6 @@ namespace Heavy_Payload.Tests
         public static T Get<T>(object aObject, string aField)
         {
             return (T)FindField(aObject.GetType(), aField).GetValue(aObject);
-        }
-
-        public static void Set(object aObject, string aField, object aValue)
-        {
-            FindField(aObject.GetType(), aField).SetValue(aObject, aValue);
         }
 
         private static FieldInfo FindField(Type aType, string aField)
