@@ -797,7 +797,7 @@ namespace Heavy_Payload
         enemy = new Bunker( fMission );
         enemy.Pattern = pattern;
         // This rotates the camera-space offset by the camera rotation into world space.
-        enemy.Sprite.Position = Engine.Camera.Position + new Vector2( l * position.X + m * position.Y, -m * position.X + l * position.Y );
+        enemy.Sprite.Position = Engine.Camera.Position + new Vector2( l * position.X - m * position.Y, m * position.X + l * position.Y );
         if( i != 0 )
         {
           // The second and third units are offset 80 units at ±30 degrees (0.5235988 rad) from the
@@ -855,7 +855,7 @@ namespace Heavy_Payload
       {
         enemy = new Tank( fMission );
         enemy.Pattern = pattern;
-        enemy.Sprite.Position = Engine.Camera.Position + new Vector2( l * position.X + m * position.Y, -m * position.X + l * position.Y );
+        enemy.Sprite.Position = Engine.Camera.Position + new Vector2( l * position.X - m * position.Y, m * position.X + l * position.Y );
         if( i != 0 )
         {
           addRotation = rotation + ( ( i == 1 ) ? 0.5235988f : -0.5235988f );
@@ -892,7 +892,7 @@ namespace Heavy_Payload
       {
         enemy = new AntiAir( fMission );
         enemy.Pattern = pattern;
-        enemy.Sprite.Position = Engine.Camera.Position + new Vector2( l * position.X + m * position.Y, -m * position.X + l * position.Y );
+        enemy.Sprite.Position = Engine.Camera.Position + new Vector2( l * position.X - m * position.Y, m * position.X + l * position.Y );
         if( i != 0 )
         {
           addRotation = rotation + ( ( i == 1 ) ? 0.5235988f : -0.5235988f );
@@ -966,7 +966,7 @@ namespace Heavy_Payload
         else
           enemy = new Me262( fMission );
         enemy.Pattern = pattern;
-        enemy.Sprite.Position = Engine.Camera.Position + new Vector2( l * position.X + m * position.Y, -m * position.X + l * position.Y );
+        enemy.Sprite.Position = Engine.Camera.Position + new Vector2( l * position.X - m * position.Y, m * position.X + l * position.Y );
         if( i != 0 )
         {
           addRotation = rotation2 + ( ( i == 1 ) ? 0.5235988f : -0.5235988f );

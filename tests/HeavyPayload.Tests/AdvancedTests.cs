@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
@@ -38,6 +39,28 @@ namespace Heavy_Payload.Tests
                 lRun.Frames(60);
                 Assert.Equal(lPlayer.Plane.Rotation, Engine.Camera.Rotation);
                 Assert.Equal(lPlayer.Plane.Position, Engine.Camera.Position);
+
+                // Ground units spawn one screen ahead of the bomber in the turned view, not behind.
+                List<Enemy> lEnemies = GameRun.Get<List<Enemy>>(lRun.Play, "fEnemies");
+                List<Enemy> lSpawned = new List<Enemy>();
+                lRun.Do(() =>
+                {
+                    lock (lEnemies)
+                        foreach (string lSpawn in new[] { "spawnBunker", "spawnTank", "spawnAntiAir" })
+                        {
+                            List<Enemy> lBefore = new List<Enemy>(lEnemies);
+                            typeof(Play).GetMethod(lSpawn, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lRun.Play, new object[] { 3 });
+                            lSpawned.AddRange(lEnemies.FindAll(e => !lBefore.Contains(e)));
+                        }
+                });
+                Assert.NotEmpty(lSpawned);
+                float lCos = (float)Math.Cos(Engine.Camera.Rotation), lSin = (float)Math.Sin(Engine.Camera.Rotation);
+                foreach (Enemy lEnemy in lSpawned)
+                {
+                    Vector2 lOffset = lEnemy.Sprite.Position - Engine.Camera.Position;
+                    Assert.True(-lSin * lOffset.X + lCos * lOffset.Y < -900.0f);
+                }
+                lRun.Do(() => { lock (lEnemies) lEnemies.RemoveAll(lSpawned.Contains); });
 
                 // Forward flies it the way it faces, the view following, to the target's column.
                 VirtualGamePad.Move(new Vector2(0.0f, 1.0f), Vector2.Zero);
