@@ -92,18 +92,23 @@ namespace Heavy_Payload
                 GamePadConnected = false;
             }
 
-            // The mouse takes over the menus once it moves or clicks, and gives them back to a key
-            // or the pad.
+            // The mouse takes over the menus and places the cursor once it moves or clicks, and gives
+            // the menus back to a key or the pad. Otherwise the right stick moves the cursor, so a
+            // position the game sets stands until the mouse or the stick is used.
             if (lMouse.Position != fMousePosition || this[Inputs.Mouse_Left].Down || this[Inputs.Mouse_Right].Down)
             {
                 UseMouse = true;
+                MouseSprite.Position = new Vector2(lMouse.X / Engine.Scale.X, lMouse.Y / Engine.Scale.Y);
             }
-            else if (lKeyboard.GetPressedKeyCount() > 0 || lPadUsed)
+            else
             {
-                UseMouse = false;
+                MouseSprite.Position = Vector2.Clamp(MouseSprite.Position + 10.0f * new Vector2(lPad.ThumbSticks.Right.X, -lPad.ThumbSticks.Right.Y), Vector2.Zero, Engine.Resolution);
+                if (lKeyboard.GetPressedKeyCount() > 0 || lPadUsed)
+                {
+                    UseMouse = false;
+                }
             }
             fMousePosition = lMouse.Position;
-            MouseSprite.Position = new Vector2(lMouse.X / Engine.Scale.X, lMouse.Y / Engine.Scale.Y);
 
             if (fVibrateTimer > 0)
             {

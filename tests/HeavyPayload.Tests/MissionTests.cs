@@ -128,18 +128,32 @@ namespace Heavy_Payload.Tests
                 lRun.Press(Buttons.DPadRight);
                 lRun.Press(Buttons.A);
                 Assert.Equal(Game.States.MainMenu, lRun.State);
+                lRun.Mouse(100, 100);
                 lRun.StartMission(Game.Modes.Arcade);
                 Player lPlayer = lRun.Player;
 
-                // CROSSHAIRS: shown, and the right trigger fires at them, not the right stick.
+                // CROSSHAIRS: shown at the centre of the view, not at the resting pointer, and they
+                // stay there.
                 Assert.True(lPlayer.Crosshairs.Visible);
-                VirtualGamePad.Move(Vector2.Zero, new Vector2(0.0f, 1.0f));
+                lRun.Frames(10);
+                Vector2 lAim = lPlayer.Crosshairs.Position - Engine.Camera.Position;
+                Assert.True(lAim.Length() < 2.0f);
+
+                // The right stick moves them and fires nothing; the right trigger fires toward them.
+                VirtualGamePad.Move(Vector2.Zero, new Vector2(1.0f, 0.0f));
                 lRun.Frames(10);
                 Assert.Empty(lPlayer.Bullets);
                 VirtualGamePad.Move(Vector2.Zero, Vector2.Zero);
+                lRun.Frames(1);
+                lAim = lPlayer.Crosshairs.Position - Engine.Camera.Position;
+                Assert.True(lAim.X > 50.0f && lAim.Y < 2.0f && lAim.Y > -2.0f);
                 VirtualGamePad.Press(Buttons.RightTrigger);
                 Assert.True(lRun.Until(() => lPlayer.Bullets.Count > 0, 5));
                 VirtualGamePad.Release(Buttons.RightTrigger);
+                Vector2 lToCrosshairs = lPlayer.Crosshairs.Position - lPlayer.Plane.Position;
+                float lMean = 0.0f;
+                lPlayer.Bullets.ForEach(b => lMean += b.Sprite.Rotation / lPlayer.Bullets.Count);
+                Assert.Equal(System.Math.Atan2(lToCrosshairs.X, -lToCrosshairs.Y), lMean, 0.08);
             }
         }
 
