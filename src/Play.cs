@@ -272,7 +272,7 @@ namespace Heavy_Payload
       Enemy target = new Target( this is AdvancedPlay ? fDifficulty-1 : fDifficulty, fMission % 9 );
       // The target lands within ±0.4 screen widths of the column and 1 to 4 screen heights down
       // the map.
-      target.Sprite.Position = new Vector2( ( ( fMission % 9 ) + 0.4f - 0.8f * (float)Engine.Random.NextDouble() ) * Engine.Resolution.X, ( 1.0f + Engine.Random.Next( 4 ) ) * Engine.Resolution.Y );
+      target.Sprite.Position = new Vector2( 1920.0f * ( fMission % 9 ) + ( 0.4f - 0.8f * (float)Engine.Random.NextDouble() ) * Engine.Resolution.X, ( 1.0f + Engine.Random.Next( 4 ) ) * Engine.Resolution.Y );
       // Random.Next(360)/180 times PI gives a whole-degree angle in radians, from 0 up to just
       // under 2π.
       target.Sprite.Rotation = (float)Math.PI * ( Engine.Random.Next( 360 ) / 180.0f );
@@ -389,7 +389,7 @@ namespace Heavy_Payload
                       if( this is AdvancedPlay )
                         fPlayer.AutoPilot = true;
                       // A bomb kill on the target only counts as success if the player is still
-                      // alive. The bullet path below has no such check.
+                      // alive.
                       if( fPlayer.Health > 0 )
                         fSuccess = true;
                     }
@@ -429,7 +429,8 @@ namespace Heavy_Payload
                     {
                       if( this is AdvancedPlay )
                         fPlayer.AutoPilot = true;
-                      fSuccess = true;
+                      if( fPlayer.Health > 0 )
+                        fSuccess = true;
                     }
                   }
 

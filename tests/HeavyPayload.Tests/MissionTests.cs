@@ -117,6 +117,24 @@ namespace Heavy_Payload.Tests
         }
 
         [Fact]
+        public void OnANarrowerScreenTheTargetStillStandsInItsMissionsColumn()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                Guide.IsTrialMode = false;
+                lRun.ToMainMenu();
+                Engine.Settings.ArcadeLevels[3] = Settings.Levels.Unlocked;
+                Engine.Settings.ArcadeMission = 3;
+                // What a 4:3 display gives.
+                Engine.Resolution = new Vector2(1440.0f, 1080.0f);
+                lRun.StartMission(Game.Modes.Arcade);
+                Assert.Equal(3.0f * 1920.0f, Engine.Camera.Position.X);
+                Enemy lTarget = Enemies(lRun).Find(e => e is Target);
+                Assert.InRange(lTarget.Sprite.Position.X - Engine.Camera.Position.X, -0.4f * 1440.0f, 0.4f * 1440.0f);
+            }
+        }
+
+        [Fact]
         public void TargetingChosenInOptionsReachesTheNextMissionsBomber()
         {
             using (GameRun lRun = new GameRun())
