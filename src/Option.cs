@@ -196,10 +196,10 @@ namespace Heavy_Payload
                     fHighlightSprite.Color = Color.White;
                     fHighlightSprite.Visible = true;
 
-                    if (Engine.InputManager[InputManager.Inputs.Mouse_Left].Repeating == true)
+                    if (Engine.InputManager[InputManager.Inputs.Mouse_Left].Clicked == true)
                     {
                         fired = true;
-                        fMoveAudio.Play(0.5f, 0.0f, 0.0f);
+                        fSelectAudio.Play(0.5f, 0.0f, 0.0f);
                     }
                 }
                 else if (fOptions[fSelection].Color == Color.Gray)
