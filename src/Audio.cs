@@ -147,11 +147,15 @@ namespace Heavy_Payload
         {
         }
 
+        /// <summary>
+        /// The SoundEffect is ContentManager's cached copy, shared with every Audio of the same name
+        /// and the pooled instances, so only this object's reference is dropped; ContentManager
+        /// releases the sound itself when it unloads.
+        /// </summary>
         public void Dispose()
         {
             if (this.soundEffect != null)
             {
-                this.soundEffect.Dispose();
                 this.soundEffect = null;
             }
         }

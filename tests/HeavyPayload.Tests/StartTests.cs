@@ -27,6 +27,14 @@ namespace Heavy_Payload.Tests
                 Assert.NotNull(GameRun.Get<Audio>(lRun.Game, "fBackgroundAudio"));
                 SoundEffectInstance[] lMusic = GameRun.AudioPool["Background"];
                 Assert.True(lRun.Until(() => lMusic[0] != null && lMusic[0].IsLooped && lMusic[0].State == SoundState.Playing, 600));
+                // Letting go of one Audio leaves the sound that the others share intact.
+                bool lDisposed = true;
+                lRun.Do(() =>
+                {
+                    new Audio("Background").Dispose();
+                    lDisposed = Engine.ContentManager.Load<SoundEffect>("Sounds/Background").IsDisposed;
+                });
+                Assert.False(lDisposed);
 
                 // The title waits for START on a pad.
                 lRun.Frames(10);
