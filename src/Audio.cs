@@ -47,9 +47,9 @@ namespace Heavy_Payload
         public Audio(string name)
         {
             this.name = name;
-            // Every Audio loads its own SoundEffect, but pooled instances are created from
-            // whichever object first fills a slot, so the looped flag comes from that first
-            // object.
+            // ContentManager hands every Audio of a name the same cached SoundEffect, and pooled
+            // instances are created from whichever object first fills a slot, so the looped flag
+            // comes from that first object.
             this.soundEffect = Engine.ContentManager.Load<SoundEffect>("Sounds/" + name);
             this.looped = false;
             CreateDelegates();
