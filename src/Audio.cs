@@ -154,10 +154,7 @@ namespace Heavy_Payload
         /// </summary>
         public void Dispose()
         {
-            if (this.soundEffect != null)
-            {
-                this.soundEffect = null;
-            }
+            this.soundEffect = null;
         }
     }
 }
