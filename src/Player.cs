@@ -111,24 +111,22 @@ namespace Heavy_Payload
 												  (int)Engine.Camera.Position.Y - (int)(0.4f * Engine.Resolution.Y),
 												  (int)(0.9f * Engine.Resolution.X),
 												  (int)(0.85f * Engine.Resolution.Y));
-			Vector2		 v = Vector2.Zero, w = Vector2.Zero, a = Vector2.Zero;
-			Vector2		 c = new Vector2(0, -100f);
-			// s is 1 at the normal 0.75 scale and shrinks as the autopilot shrinks the plane, so
-			// the engine and bomb offsets follow the sprite.
-			float		s = (this.Plane.Scale.X / 0.75f);
-			// t, u, g, e are the four engine points, outermost left to outermost right; l and k
-			// are the two bomb racks.
-			Vector2		t = new Vector2(-35 * s, -10 * s);
-			Vector2		u = new Vector2(-15 * s, -10 * s);
-			Vector2		g = new Vector2(15 * s, -10 * s);
-			Vector2		e = new Vector2(35 * s, -10 * s);
-			Vector2		l = new Vector2(-5 * s, 0);
-			Vector2		k = new Vector2(5 * s, 0);
-			Projectile  m;
-			Bomb		n;
+			Vector2		 aim = Vector2.Zero, crosshairsOffset = Vector2.Zero, velocity = Vector2.Zero;
+			Vector2		 bombSightsOffset = new Vector2(0, -100f);
+			// scale is 1 at the plane's normal 0.75 and shrinks as the autopilot shrinks the plane,
+			// so the engine and bomb offsets follow the sprite.
+			float		scale = (this.Plane.Scale.X / 0.75f);
+			Vector2		leftOuterEngine = new Vector2(-35 * scale, -10 * scale);
+			Vector2		leftInnerEngine = new Vector2(-15 * scale, -10 * scale);
+			Vector2		rightInnerEngine = new Vector2(15 * scale, -10 * scale);
+			Vector2		rightOuterEngine = new Vector2(35 * scale, -10 * scale);
+			Vector2		leftRack = new Vector2(-5 * scale, 0);
+			Vector2		rightRack = new Vector2(5 * scale, 0);
+			Projectile  bullet;
+			Bomb		bomb;
 			// Half the screen diagonal, the radius around the camera past which bullets are
 			// dropped.
-			float		r = 0.5f * Engine.Resolution.Length();
+			float		cullRadius = 0.5f * Engine.Resolution.Length();
 
 			float angle, rotation;
 			int ix;
@@ -141,29 +139,29 @@ namespace Heavy_Payload
 				if (Health <= 0)
 				{
 					// When dead, the plane shrinks 0.005 per frame, and depth and colour are
-					// blended from s so it fades and sinks as it falls.
+					// blended from scale so it fades and sinks as it falls.
 					Plane.Scale = new Vector2(Plane.Scale.X - 0.005f, Plane.Scale.Y - 0.005f);
-					Plane.Depth = (0.45f * s) + (0.5f * (1.0f - s));
-					Plane.Color = new Color((0.5f * s) + 0.5f, (0.5f * s) + 0.5f, (0.5f * s) + 0.5f);
+					Plane.Depth = (0.45f * scale) + (0.5f * (1.0f - scale));
+					Plane.Color = new Color((0.5f * scale) + 0.5f, (0.5f * scale) + 0.5f, (0.5f * scale) + 0.5f);
 				}
 				Plane.Update(aGameTime);
 			}
 			else
 			{
-				a.X += Engine.InputManager[InputManager.Inputs.Pad_LeftThumbstick_X].Value;
-				a.Y -= Engine.InputManager[InputManager.Inputs.Pad_LeftThumbstick_Y].Value;
-				if (Engine.InputManager[InputManager.Inputs.Key_Left].Down || Engine.InputManager[InputManager.Inputs.Key_A].Down) a.X -= 1.0f;
-				if (Engine.InputManager[InputManager.Inputs.Key_Right].Down || Engine.InputManager[InputManager.Inputs.Key_D].Down) a.X += 1.0f;
-				if (Engine.InputManager[InputManager.Inputs.Key_Up].Down || Engine.InputManager[InputManager.Inputs.Key_W].Down) a.Y -= 1.0f;
-				if (Engine.InputManager[InputManager.Inputs.Key_Down].Down || Engine.InputManager[InputManager.Inputs.Key_S].Down) a.Y += 1.0f;
+				velocity.X += Engine.InputManager[InputManager.Inputs.Pad_LeftThumbstick_X].Value;
+				velocity.Y -= Engine.InputManager[InputManager.Inputs.Pad_LeftThumbstick_Y].Value;
+				if (Engine.InputManager[InputManager.Inputs.Key_Left].Down || Engine.InputManager[InputManager.Inputs.Key_A].Down) velocity.X -= 1.0f;
+				if (Engine.InputManager[InputManager.Inputs.Key_Right].Down || Engine.InputManager[InputManager.Inputs.Key_D].Down) velocity.X += 1.0f;
+				if (Engine.InputManager[InputManager.Inputs.Key_Up].Down || Engine.InputManager[InputManager.Inputs.Key_W].Down) velocity.Y -= 1.0f;
+				if (Engine.InputManager[InputManager.Inputs.Key_Down].Down || Engine.InputManager[InputManager.Inputs.Key_S].Down) velocity.Y += 1.0f;
 				// Zero input is skipped because normalising a zero vector gives NaN.
-				if (a.Length() != 0)
+				if (velocity.Length() != 0)
 				{
-					a.Normalize();
-					a *= 4.0f;
+					velocity.Normalize();
+					velocity *= 4.0f;
 				}
 				// Eases in 5% of the target velocity each frame, so steering has inertia.
-				a = (Plane.Velocity * 0.95f) + (a * 0.05f);
+				velocity = (Plane.Velocity * 0.95f) + (velocity * 0.05f);
 	
 				// Fire gate in priority order: wait out the shot delay, then the overheat lockout,
 				// then fire on input, else cool by one per frame.
@@ -177,23 +175,21 @@ namespace Heavy_Payload
 				}
 				else if ((Engine.Settings.TargetMode == Settings.TargetModes.Advanced && (Engine.InputManager[InputManager.Inputs.Mouse_Left].Down || Engine.InputManager[InputManager.Inputs.Pad_RightTrigger].Down)) || ((Engine.Settings.TargetMode == Settings.TargetModes.Simple) && (Engine.InputManager[InputManager.Inputs.Pad_RightThumbstick_X].Down || Engine.InputManager[InputManager.Inputs.Pad_RightThumbstick_Y].Down)))
 				{
-					v = this.Crosshairs.Position - this.Plane.Position;
-					v.Normalize();
-					angle = (float)Math.Atan2(v.X, -v.Y);
-					Math.Cos(-angle);
-					Math.Sin(-angle);
+					aim = this.Crosshairs.Position - this.Plane.Position;
+					aim.Normalize();
+					angle = (float)Math.Atan2(aim.X, -aim.Y);
 					// Spreads the guns 15 degrees apart around the aim angle; with 3 guns the
 					// first starts at -15 degrees, giving -15, 0, +15.
 					rotation = -7.5f * 0.017453292f * (this.fGuns - 1);
 					for (ix = 0; ix < this.fGuns; ix++)
 					{
-						m = new PlayerBullet();
-						m.Sprite.Position = this.Plane.Position;
-						m.Sprite.Velocity = new Vector2(0.0f, -7.5f);
+						bullet = new PlayerBullet();
+						bullet.Sprite.Position = this.Plane.Position;
+						bullet.Sprite.Velocity = new Vector2(0.0f, -7.5f);
 						// Adds up to about +/-4.5 degrees of random scatter (Next's upper bound is
 						// exclusive).
-						m.Sprite.Rotation = (float)((angle + rotation) + (15.0f * ix * 0.017453292f)) + ((0.1f * Engine.Random.Next(-45, 45)) * 0.017453292f);
-						this.fBullets.Add(m);
+						bullet.Sprite.Rotation = ((angle + rotation) + (15.0f * ix * 0.017453292f)) + ((0.1f * Engine.Random.Next(-45, 45)) * 0.017453292f);
+						this.fBullets.Add(bullet);
 					}
 					if (!Player.sfxPlayed)
 					{
@@ -232,11 +228,11 @@ namespace Heavy_Payload
 				{
 					if (this.fBombTimer == 0)
 					{
-						n = new Bomb();
-						n.Sprite.Position = Plane.Position + ((this.fBombRack == 0) ? l : k);
-						n.Sprite.Velocity = new Vector2(0.0f, 0.0f);
-						n.Sprite.Rotation = (0.1f * Engine.Random.Next(-45, 45)) * 0.017453292f;
-						this.fBombs.Add(n);
+						bomb = new Bomb();
+						bomb.Sprite.Position = Plane.Position + ((this.fBombRack == 0) ? leftRack : rightRack);
+						bomb.Sprite.Velocity = new Vector2(0.0f, 0.0f);
+						bomb.Sprite.Rotation = (0.1f * Engine.Random.Next(-45, 45)) * 0.017453292f;
+						this.fBombs.Add(bomb);
 						// Alternates between the left and right racks.
 						this.fBombRack = 1 - this.fBombRack;
 						this.fBombHeat += 5;
@@ -257,29 +253,28 @@ namespace Heavy_Payload
 				// Moves the plane 1 unit up each frame, and bullets and unarmed bombs get the same
 				// shift, so they keep pace with the upward scroll.
 				this.Plane.Position = new Vector2(Plane.Position.X, Plane.Position.Y - 1);
-				this.Plane.Velocity = a;
+				this.Plane.Velocity = velocity;
 				this.Plane.Update(aGameTime, workingArea);
 				if (Engine.Settings.TargetMode == Settings.TargetModes.Simple)
 				{
 					// The right stick sets a direction only; the crosshair sits 1080 units out
 					// along it.
 					angle = (float)Math.Atan2(Engine.InputManager[InputManager.Inputs.Pad_RightThumbstick_X].Value, -Engine.InputManager[InputManager.Inputs.Pad_RightThumbstick_Y].Value);
-					w = new Vector2(1080f * (float)Math.Sin(angle), 1080f * (float)Math.Cos(angle));
+					crosshairsOffset = new Vector2(1080f * (float)Math.Sin(angle), 1080f * (float)Math.Cos(angle));
 				}
 				else
 				{
 					// Converts the mouse from screen pixels to world space by removing the camera
 					// offset and the scale.
-					w = new Vector2(Engine.InputManager.MouseSprite.Position.X * Engine.Scale.X, Engine.InputManager.MouseSprite.Position.Y * Engine.Scale.Y);
-					w -= Engine.Camera.Offset;
-					w.X /= Engine.Scale.X;
-					w.Y /= Engine.Scale.Y;
+					crosshairsOffset = new Vector2(Engine.InputManager.MouseSprite.Position.X * Engine.Scale.X, Engine.InputManager.MouseSprite.Position.Y * Engine.Scale.Y);
+					crosshairsOffset -= Engine.Camera.Offset;
+					crosshairsOffset.X /= Engine.Scale.X;
+					crosshairsOffset.Y /= Engine.Scale.Y;
 				}
-				this.Crosshairs.Position = w + Engine.Camera.Position;
+				this.Crosshairs.Position = crosshairsOffset + Engine.Camera.Position;
 				this.Crosshairs.Rotation = Engine.Camera.Rotation;
 				this.Crosshairs.Update(aGameTime);
-				w = c;
-				this.BombSights.Position = Plane.Position + w;
+				this.BombSights.Position = Plane.Position + bombSightsOffset;
 				this.BombSights.Rotation = Plane.Rotation;
 				this.BombSights.Update(aGameTime);
 			}
@@ -288,26 +283,26 @@ namespace Heavy_Payload
 			// burn.
 			if (this.fHealth <= 0.8f * this.fHealthMax)
 			{
-				this.fEmitter.EmitParticle((this.fHealth <= 0) ? Emitter.ParticleType.B17_FIRE : Emitter.ParticleType.B17_SMOKE, this.Plane.Position + u, new Vector2(0.0f, 6.0f), this.Plane.Rotation);
+				this.fEmitter.EmitParticle((this.fHealth <= 0) ? Emitter.ParticleType.B17_FIRE : Emitter.ParticleType.B17_SMOKE, this.Plane.Position + leftInnerEngine, new Vector2(0.0f, 6.0f), this.Plane.Rotation);
 			}
 			if (this.fHealth <= 0.6f * this.fHealthMax)
 			{
-				this.fEmitter.EmitParticle((this.fHealth <= 0) ? Emitter.ParticleType.B17_FIRE : Emitter.ParticleType.B17_SMOKE, this.Plane.Position + g, new Vector2(0.0f, 6.0f), this.Plane.Rotation);
+				this.fEmitter.EmitParticle((this.fHealth <= 0) ? Emitter.ParticleType.B17_FIRE : Emitter.ParticleType.B17_SMOKE, this.Plane.Position + rightInnerEngine, new Vector2(0.0f, 6.0f), this.Plane.Rotation);
 			}
 			if (this.fHealth <= 0.4f * this.fHealthMax)
 			{
-				this.fEmitter.EmitParticle((this.fHealth <= 0) ? Emitter.ParticleType.B17_FIRE : Emitter.ParticleType.B17_SMOKE, this.Plane.Position + t, new Vector2(0.0f, 6.0f), this.Plane.Rotation);
+				this.fEmitter.EmitParticle((this.fHealth <= 0) ? Emitter.ParticleType.B17_FIRE : Emitter.ParticleType.B17_SMOKE, this.Plane.Position + leftOuterEngine, new Vector2(0.0f, 6.0f), this.Plane.Rotation);
 			}
 			if (this.fHealth <= 0.2f * this.fHealthMax)
 			{
-				this.fEmitter.EmitParticle((this.fHealth <= 0) ? Emitter.ParticleType.B17_FIRE : Emitter.ParticleType.B17_SMOKE, this.Plane.Position + e, new Vector2(0.0f, 6.0f), this.Plane.Rotation);
+				this.fEmitter.EmitParticle((this.fHealth <= 0) ? Emitter.ParticleType.B17_FIRE : Emitter.ParticleType.B17_SMOKE, this.Plane.Position + rightOuterEngine, new Vector2(0.0f, 6.0f), this.Plane.Rotation);
 			}
 			// Walked backwards so RemoveAt does not skip the next entry.
 			for (ix = this.fBullets.Count - 1; ix >= 0; ix--)
 			{
 				this.fBullets[ix].Sprite.Position = new Vector2(fBullets[ix].Sprite.Position.X, fBullets[ix].Sprite.Position.Y - 1);
 				this.fBullets[ix].Update(aGameTime);
-				if (!this.fBullets[ix].Sprite.Intersect(Engine.Camera.Position, r))
+				if (!this.fBullets[ix].Sprite.Intersect(Engine.Camera.Position, cullRadius))
 				{
 					this.fBullets.RemoveAt(ix);
 				}
