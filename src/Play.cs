@@ -243,8 +243,6 @@ namespace Heavy_Payload
 
     public virtual void Start()
     {
-      float cx = (float)Engine.Resolution.X, cy = (float)Engine.Resolution.Y;
-
       Engine.InputManager.MouseSprite.Position = new Vector2( 0.5f * Engine.Resolution.X, 0.5f * Engine.Resolution.Y );
 
       HighScore = Engine.Settings.ArcadeHighScores[fMission];
@@ -305,7 +303,7 @@ namespace Heavy_Payload
       Enemy.sfxPlayed = ExplodingProjectile.sfxPlayed = Player.sfxPlayed = false;
 
       int i, j, k;
-      float value, value2, value3;
+      float healthFraction, heatFraction, bombFraction;
       Enemy enemy;
       Bomb bomb;
       Projectile bullet;
@@ -482,20 +480,20 @@ namespace Heavy_Payload
 
         // The bar height scales from 0 to 160 with the fill fraction. The health colour runs from
         // green at full health to red at empty.
-        value = (float)fPlayer.Health / (float)fPlayer.HealthMax;
-        fHealth.Color = new Color( 1.0f - value, value, 0.0f, 0.5f );
-        fHealth.Scale = new Vector2( 32.0f, 160.0f * value );
+        healthFraction = (float)fPlayer.Health / (float)fPlayer.HealthMax;
+        fHealth.Color = new Color( 1.0f - healthFraction, healthFraction, 0.0f, 0.5f );
+        fHealth.Scale = new Vector2( 32.0f, 160.0f * healthFraction );
 
         // Heat is normalised against 360, so the bar reaches full height when Heat is 360.
-        value2 = (float)fPlayer.Heat / 360.0f;
-        fHeat.Color = new Color( 1.0f, 1.0f - value2, 0.0f, 0.5f );
-        fHeat.Scale = new Vector2( 32.0f, 160.0f * value2 );
+        heatFraction = (float)fPlayer.Heat / 360.0f;
+        fHeat.Color = new Color( 1.0f, 1.0f - heatFraction, 0.0f, 0.5f );
+        fHeat.Scale = new Vector2( 32.0f, 160.0f * heatFraction );
 
         // While a bomb is heating, the bar shows BombHeat out of 120. Otherwise it shows the
         // cooldown out of 300.
-        value3 = fPlayer.BombHeat != 0 ? (float)fPlayer.BombHeat / 120.0f : (float)fPlayer.BombCoolDown / 300.0f;
-        fBomb.Color = new Color( 1.0f, 1.0f - value3, 0.0f, 0.5f );
-        fBomb.Scale = new Vector2( 32.0f, 160.0f * value3 );
+        bombFraction = fPlayer.BombHeat != 0 ? (float)fPlayer.BombHeat / 120.0f : (float)fPlayer.BombCoolDown / 300.0f;
+        fBomb.Color = new Color( 1.0f, 1.0f - bombFraction, 0.0f, 0.5f );
+        fBomb.Scale = new Vector2( 32.0f, 160.0f * bombFraction );
 
         // End of stage checks
         if( !fPlayer.AutoPilot )
@@ -789,8 +787,8 @@ namespace Heavy_Payload
       Enemy enemy;
       float rotation = (float)Math.PI * ( Engine.Random.Next( 360 ) / 180.0f );
       float addRotation;
-      float l = (float)Math.Cos( Engine.Camera.Rotation );
-      float m = (float)Math.Sin( Engine.Camera.Rotation );
+      float cos = (float)Math.Cos( Engine.Camera.Rotation );
+      float sin = (float)Math.Sin( Engine.Camera.Rotation );
       float px, py;
 
       for( int i = 0; i < aCount; ++i )
@@ -798,7 +796,7 @@ namespace Heavy_Payload
         enemy = new Bunker( fMission );
         enemy.Pattern = pattern;
         // This rotates the camera-space offset by the camera rotation into world space.
-        enemy.Sprite.Position = Engine.Camera.Position + new Vector2( l * position.X - m * position.Y, m * position.X + l * position.Y );
+        enemy.Sprite.Position = Engine.Camera.Position + new Vector2( cos * position.X - sin * position.Y, sin * position.X + cos * position.Y );
         if( i != 0 )
         {
           // The second and third units are offset 80 units at ±30 degrees (0.5235988 rad) from the
@@ -830,8 +828,8 @@ namespace Heavy_Payload
       Enemy enemy;
       float rotation = (float)Math.PI * ( Engine.Random.Next( 360 ) / 180.0f );
       float addRotation;
-      float l = (float)Math.Cos( Engine.Camera.Rotation );
-      float m = (float)Math.Sin( Engine.Camera.Rotation );
+      float cos = (float)Math.Cos( Engine.Camera.Rotation );
+      float sin = (float)Math.Sin( Engine.Camera.Rotation );
       float px, py;
 
       // Roll for pattern type
@@ -856,7 +854,7 @@ namespace Heavy_Payload
       {
         enemy = new Tank( fMission );
         enemy.Pattern = pattern;
-        enemy.Sprite.Position = Engine.Camera.Position + new Vector2( l * position.X - m * position.Y, m * position.X + l * position.Y );
+        enemy.Sprite.Position = Engine.Camera.Position + new Vector2( cos * position.X - sin * position.Y, sin * position.X + cos * position.Y );
         if( i != 0 )
         {
           addRotation = rotation + ( ( i == 1 ) ? 0.5235988f : -0.5235988f );
@@ -885,15 +883,15 @@ namespace Heavy_Payload
       // Anti-air faces the camera heading offset by -225 to -136 degrees.
       float rotation = Engine.Camera.Rotation + (float)Math.PI * ( Engine.Random.Next( 90 ) - 225 ) / 180.0f;
       float addRotation;
-      float l = (float)Math.Cos( Engine.Camera.Rotation );
-      float m = (float)Math.Sin( Engine.Camera.Rotation );
+      float cos = (float)Math.Cos( Engine.Camera.Rotation );
+      float sin = (float)Math.Sin( Engine.Camera.Rotation );
       float px, py;
 
       for( int i = 0; i < aCount; ++i )
       {
         enemy = new AntiAir( fMission );
         enemy.Pattern = pattern;
-        enemy.Sprite.Position = Engine.Camera.Position + new Vector2( l * position.X - m * position.Y, m * position.X + l * position.Y );
+        enemy.Sprite.Position = Engine.Camera.Position + new Vector2( cos * position.X - sin * position.Y, sin * position.X + cos * position.Y );
         if( i != 0 )
         {
           addRotation = rotation + ( ( i == 1 ) ? 0.5235988f : -0.5235988f );
@@ -919,11 +917,11 @@ namespace Heavy_Payload
 
       // Create and push aircraft to list, relative to camera and plane dir
       Enemy enemy;
-      float rotation2 = (float)Math.PI * ( Engine.Random.Next( 360 ) / 180.0f );
+      float rotation = (float)Math.PI * ( Engine.Random.Next( 360 ) / 180.0f );
       float addRotation;
-      float l = (float)Math.Cos( Engine.Camera.Rotation );
-      float m = (float)Math.Sin( Engine.Camera.Rotation );
-      float px2, py2;
+      float cos = (float)Math.Cos( Engine.Camera.Rotation );
+      float sin = (float)Math.Sin( Engine.Camera.Rotation );
+      float px, py;
 
       // Roll for pattern type
       int prob1 = ( ( fLastAirPattern != Objective.Patterns.CircleCCW ) ? 15 : 0 );
@@ -944,11 +942,11 @@ namespace Heavy_Payload
       else
       {
         // Special case for chase
-        float rotation = rotation2 + (float)Math.PI * ( Engine.Random.Next( 360 ) / 180.0f );
-        float px = (float)Math.Cos( rotation ), py = (float)Math.Sin( rotation );
+        float chaseRotation = rotation + (float)Math.PI * ( Engine.Random.Next( 360 ) / 180.0f );
+        float chaseCos = (float)Math.Cos( chaseRotation ), chaseSin = (float)Math.Sin( chaseRotation );
         // Chasers start one screen height from the camera in a random direction instead of ahead
         // of it.
-        position = new Vector2( Engine.Resolution.Y * py, Engine.Resolution.Y * px );
+        position = new Vector2( Engine.Resolution.Y * chaseSin, Engine.Resolution.Y * chaseCos );
         pattern = Objective.Patterns.Chasing;
       }
 
@@ -967,15 +965,15 @@ namespace Heavy_Payload
         else
           enemy = new Me262( fMission );
         enemy.Pattern = pattern;
-        enemy.Sprite.Position = Engine.Camera.Position + new Vector2( l * position.X - m * position.Y, m * position.X + l * position.Y );
+        enemy.Sprite.Position = Engine.Camera.Position + new Vector2( cos * position.X - sin * position.Y, sin * position.X + cos * position.Y );
         if( i != 0 )
         {
-          addRotation = rotation2 + ( ( i == 1 ) ? 0.5235988f : -0.5235988f );
-          px2 = (float)Math.Cos( addRotation );
-          py2 = (float)Math.Sin( addRotation );
-          enemy.Sprite.Position += new Vector2( 120.0f * py2, 120.0f * px2 );
+          addRotation = rotation + ( ( i == 1 ) ? 0.5235988f : -0.5235988f );
+          px = (float)Math.Cos( addRotation );
+          py = (float)Math.Sin( addRotation );
+          enemy.Sprite.Position += new Vector2( 120.0f * py, 120.0f * px );
         }
-        enemy.Sprite.Rotation = rotation2;
+        enemy.Sprite.Rotation = rotation;
         // Aircraft skip the bounding check that ground units have and are always added.
         lock( fEnemies ) fEnemies.Add( enemy );
       }
