@@ -164,7 +164,7 @@ namespace Heavy_Payload
             // smoke at half health or less and dead ones burn.
             if (Health <= HealthMax / 2 && Sprite.Visible && Sprite.Scale.X > 0.0f && Sprite.Scale.Y > 0.0f)
             {
-                fSmokeEmitter.EmitParticle(Health > 0 ? Emitter.ParticleType.ENEMY_SMOKE : Emitter.ParticleType.ENEMY_FIRE, Sprite.Position, -Sprite.Velocity, (float)Sprite.Rotation);
+                fSmokeEmitter.EmitParticle(Health > 0 ? Emitter.ParticleType.ENEMY_SMOKE : Emitter.ParticleType.ENEMY_FIRE, Sprite.Position, -Sprite.Velocity, Sprite.Rotation);
             }
 
             // Walks backwards so RemoveAt does not skip the element that moves into the freed
@@ -254,8 +254,8 @@ namespace Heavy_Payload
                 {
                     this.Sprite.Velocity = new Vector2(0.0f, 0.0f);
 
-                    Vector2 lTime = Engine.Camera.Position - Sprite.Position;
-                    float lLength = lTime.Length();
+                    Vector2 lOffset = Engine.Camera.Position - Sprite.Position;
+                    float lLength = lOffset.Length();
 
                     // Once the camera comes within the visible radius the enemy switches to
                     // chasing and never returns to waiting in this code.
@@ -276,26 +276,26 @@ namespace Heavy_Payload
                     // get an invalid angle.
                     Vector2 lNormal = Vector2.Normalize(lDistance);
                     float lAngle = (float)Math.Atan2(lNormal.X, -lNormal.Y);
-                    float lDegrees = lAngle - Sprite.Rotation;
+                    float lTurn = lAngle - Sprite.Rotation;
 
                     // Wraps the angle difference into -pi to pi so the enemy turns the short way
                     // round.
-                    if (lDegrees < -Math.PI)
-                        lDegrees += MathHelper.TwoPi;
-                    else if (lDegrees > Math.PI)
-                        lDegrees -= MathHelper.TwoPi;
+                    if (lTurn < -Math.PI)
+                        lTurn += MathHelper.TwoPi;
+                    else if (lTurn > Math.PI)
+                        lTurn -= MathHelper.TwoPi;
 
                     //move it, careful though
-                    if (lDegrees < -Radius || lDegrees > Radius)
+                    if (lTurn < -Radius || lTurn > Radius)
                     {
-                        if (lDegrees < 0.0f)
+                        if (lTurn < 0.0f)
                             this.Sprite.RotationalVelocity = -Radius; //rotate clockwise
                         else
                             this.Sprite.RotationalVelocity = Radius; //rotate counter-clockwise
                     }
                     else
                     {
-                        this.Sprite.Rotation = (float)lAngle; //seek it
+                        this.Sprite.Rotation = lAngle; //seek it
                         this.Sprite.RotationalVelocity = 0.0f;
                     }
 
@@ -400,7 +400,7 @@ namespace Heavy_Payload
             {
                 lCollide = true;
                 Health -= aBullet.Damage;
-                fSmokeEmitter.EmitParticle(Emitter.ParticleType.ENEMY_FIRE, aBullet.Sprite.Position, Vector2.Zero, (float)Sprite.Rotation);
+                fSmokeEmitter.EmitParticle(Emitter.ParticleType.ENEMY_FIRE, aBullet.Sprite.Position, Vector2.Zero, Sprite.Rotation);
             }
 
             return lCollide;
