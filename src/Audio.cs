@@ -113,20 +113,20 @@ namespace Heavy_Payload
         /// </summary>
         protected void AudioEventHandler_Play()
         {
-            SoundEffectInstance[] si = Audio.soundEffectInstances[this.name];
-            for (int i = 0; i < si.Length; i++)
+            SoundEffectInstance[] instances = Audio.soundEffectInstances[this.name];
+            for (int i = 0; i < instances.Length; i++)
             {
-                if ((si[i] == null) || (si[i].State == SoundState.Stopped))
+                if ((instances[i] == null) || (instances[i].State == SoundState.Stopped))
                 {
-                    if (si[i] == null)
+                    if (instances[i] == null)
                     {
-                        si[i] = this.soundEffect.CreateInstance();
-                        si[i].IsLooped = this.looped;
+                        instances[i] = this.soundEffect.CreateInstance();
+                        instances[i].IsLooped = this.looped;
                     }
-                    si[i].Volume = this.volume;
-                    si[i].Pitch = this.pitch;
-                    si[i].Pan = this.pan;
-                    si[i].Play();
+                    instances[i].Volume = this.volume;
+                    instances[i].Pitch = this.pitch;
+                    instances[i].Pan = this.pan;
+                    instances[i].Play();
                     return;
                 }
             }

@@ -47,11 +47,11 @@ namespace Heavy_Payload
 				{
 					Thread.Sleep(10);
 				}
-				AudioDelegate DelegateAudioMethod;
+				AudioDelegate audioEventHandler;
 				lock (queue)
-					DelegateAudioMethod = queue.Dequeue();
+					audioEventHandler = queue.Dequeue();
 				if (Engine.Ready)
-					DelegateAudioMethod();
+					audioEventHandler();
 			}
 		}
 
