@@ -354,8 +354,8 @@ namespace Heavy_Payload
                                     // Expects the item to begin with a four-digit year;
                                     // subtracting 1942 gives the difficulty, so 1959 gives 17, the
                                     // top of the modifier range.
-                                    int lRawMission = int.Parse(lValue.Substring(0, 4));
-                                    fDifficulty = lRawMission - 1942;
+                                    int lYear = int.Parse(lValue.Substring(0, 4));
+                                    fDifficulty = lYear - 1942;
 
                                     if (fMode == Modes.Arcade)
                                         Engine.Settings.ArcadeDifficulty = fDifficulty;
