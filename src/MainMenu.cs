@@ -78,9 +78,7 @@ namespace Heavy_Payload
                 }
             }
 
-            int rv = base.Update(aGameTime);
-
-            return rv;
+            return base.Update(aGameTime);
         }
 
         public override void Draw(GameTime aGameTime)

@@ -68,7 +68,7 @@ namespace Heavy_Payload
                 extents = fBox.ScaledExtents();
                 // The origin is at the top center, so the box is centered horizontally on
                 // aPosition with its top edge there, before the title moves the cursor.
-                fBox.Origin = new Vector2(0.5f * extents.X + 0, 0);
+                fBox.Origin = new Vector2(0.5f * extents.X, 0);
                 fBox.Depth = 0.2f;
             }
 
@@ -227,10 +227,9 @@ namespace Heavy_Payload
 
         public virtual string GetSelectedValue(int aSelection)
         {
-            int index = aSelection;
-            int value = fOptions[index].Selection;
+            int value = fOptions[aSelection].Selection;
 
-            return fOptions[index].Options[value].Text;
+            return fOptions[aSelection].Options[value].Text;
         }
     }
 }

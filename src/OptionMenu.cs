@@ -25,16 +25,16 @@ namespace Heavy_Payload
         {
             AddLabel("TARGETING", new Vector2(0, 50));
             
-            int s1 = AddItem("SIMPLE", new Vector2(0, 0));
-            AddItem(s1, "CROSSHAIRS");
+            int targeting = AddItem("SIMPLE", new Vector2(0, 0));
+            AddItem(targeting, "CROSSHAIRS");
 
-            string condition = (Engine.Settings.TargetMode == Settings.TargetModes.Simple) ? "SIMPLE" : "CROSSHAIRS";
+            string savedValue = (Engine.Settings.TargetMode == Settings.TargetModes.Simple) ? "SIMPLE" : "CROSSHAIRS";
 
             // Finds the option whose text matches the saved target mode; with no match the default
             // selection stays.
             for (int i = 0; i < fOptions[0].Options.Count; i++)
             {
-                if (fOptions[0].Options[i].Text == condition)
+                if (fOptions[0].Options[i].Text == savedValue)
                 {
                     fOptions[0].Selection = i;
                 }
@@ -42,28 +42,28 @@ namespace Heavy_Payload
 
             AddLabel("VOLUME", new Vector2(0, 0));
 
-            int s2 = -1;
+            int volume = -1;
             // Volume choices go from 0 to 100 in steps of 5, giving 21 entries with text like
             // "45".
-            for (int n = 0; n <= 100; n += 5)
+            for (int percent = 0; percent <= 100; percent += 5)
             {
-                if (s2 == -1)
+                if (volume == -1)
                 {
-                    s2 = AddItem(n.ToString(), new Vector2(0, 0));
+                    volume = AddItem(percent.ToString(), new Vector2(0, 0));
                 }
                 else
                 {
-                    AddItem(s2, n.ToString());
+                    AddItem(volume, percent.ToString());
                 }
             }
 
             // Rounds the stored 0 to 1 volume down to a multiple of 5 so it matches an entry text.
             // Example: 0.47 gives 20 * 0.47 = 9.4, cast to 9, times 5 is "45".
-            condition = (5 * (int)(20 * Engine.Settings.Volume)).ToString();
+            savedValue = (5 * (int)(20 * Engine.Settings.Volume)).ToString();
 
             for (int i = 0; i < fOptions[1].Options.Count; i++)
             {
-                if (fOptions[1].Options[i].Text == condition)
+                if (fOptions[1].Options[i].Text == savedValue)
                 {
                     fOptions[1].Selection = i;
                 }
