@@ -64,7 +64,7 @@ namespace Heavy_Payload
 
             // Missions 9 and above are flown rotated half a turn from the top row, so the camera
             // faces the other way.
-            Engine.Camera.Rotation = fMission < 9 ? 0.0f : 3.1415927f;
+            Engine.Camera.Rotation = fMission < 9 ? 0.0f : MathHelper.Pi;
 
 
             // set plane

@@ -91,7 +91,7 @@ namespace Heavy_Payload {
 			set { fTexture = value; }
 		}
 
-		public static void FixSpriteZeroAlphaColors(Texture2D textSprite)
+		public static void FixSpriteZeroAlphaColors(Texture2D aTexture)
 		{
 		}
 	}

@@ -15,10 +15,7 @@ namespace Heavy_Payload
         public static Level Load(string aMode, int aMission)
         {
             // Always returns null; callers must handle a null level.
-            Level aLevel = null;
-
-
-            return aLevel;
+            return null;
         }
 
         public void Save()

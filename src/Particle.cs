@@ -28,22 +28,22 @@ namespace Heavy_Payload
 
         public void Update(GameTime aGameTime)
         {
-            Vector2 aScale = Vector2.Zero;
+            Vector2 scale = Vector2.Zero;
 
             Life++;
             // Life is incremented before this, so t runs from 1/LifeSpan up to exactly 1.0 on the
             // last update; a LifeSpan of 0 would divide by zero, so an emitted particle always
             // needs a positive LifeSpan.
             float t = (float)Life / (float)LifeSpan; // this fraction will range from 0.0f to 1.0f
-            aScale.X = (1.0f - t) * StartingScale.X + t * EndingScale.X;
-            aScale.Y = (1.0f - t) * StartingScale.Y + t * EndingScale.Y;
+            scale.X = (1.0f - t) * StartingScale.X + t * EndingScale.X;
+            scale.Y = (1.0f - t) * StartingScale.Y + t * EndingScale.Y;
 
             // Depth drops from 0.5 towards 0.49 as the particle ages, so older particles sort
             // differently from fresh ones at the same spot.
             Sprite.Depth = 0.5f - 0.01f * t;
-            Sprite.Scale = aScale;
+            Sprite.Scale = scale;
 
-            float i;
+            float phase;
 
             // used to make particles visible first, then change color and fade out
             if (Fire)
@@ -52,19 +52,19 @@ namespace Heavy_Payload
                 if (Life < LifeSpan / 4)
                 {
                     // Red stays full while green rises from 0 to 1 over the first quarter, taking
-                    // the flame from red to yellow. Example: LifeSpan 40, Life 5 gives i = 10 and
-                    // green 0.5.
-                    i = LifeSpan / 4.0f;
-                    Sprite.Color = new Color(1.0f, Life / i, 0.0f, 1.0f - t);
+                    // the flame from red to yellow. Example: LifeSpan 40, Life 5 gives phase = 10
+                    // and green 0.5.
+                    phase = LifeSpan / 4.0f;
+                    Sprite.Color = new Color(1.0f, Life / phase, 0.0f, 1.0f - t);
                 }
 
                 // second quarter of life is how it turns to smoke, it starts dark black and repidly gets bright
                 else if (Life < LifeSpan/2)
                 {
-                    i = LifeSpan / 4.0f;
+                    phase = LifeSpan / 4.0f;
                     // Subtracting one quarter restarts the ramp at black, reaching mid grey at the
                     // halfway point; alpha keeps falling with 1 - t throughout.
-                    Sprite.Color = new Color((Life - i) / i, (Life - i) / i, (Life - i) / i, 1.0f - t);
+                    Sprite.Color = new Color((Life - phase) / phase, (Life - phase) / phase, (Life - phase) / phase, 1.0f - t);
                 }
 
                 // last half of life is smoke
@@ -80,10 +80,10 @@ namespace Heavy_Payload
                 // first half of life is dark smoke black
                 if (Life < LifeSpan / 2)
                 {
-                    i = LifeSpan / 2.0f;
+                    phase = LifeSpan / 2.0f;
                     // Grey brightens from black to half brightness over the first half of life;
                     // the else branch then jumps to full white.
-                    Sprite.Color = new Color(Life / i, Life / i, Life / i, 1.0f - t);
+                    Sprite.Color = new Color(Life / phase, Life / phase, Life / phase, 1.0f - t);
                 }
 
                 // last half of life is smoke

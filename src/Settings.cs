@@ -275,7 +275,7 @@ namespace Heavy_Payload
             string aFilename = "settings.xml";
             Stream aStream = null;
             XmlSerializer aSerializer;
-            bool aBool = true;
+            bool aSaved = true;
 
 
             try
@@ -304,7 +304,7 @@ namespace Heavy_Payload
             }
             catch
             {
-                aBool = false;
+                aSaved = false;
             }
 
 
@@ -330,7 +330,7 @@ namespace Heavy_Payload
 
 
             // return value
-            return aBool;
+            return aSaved;
         }
 
         // properties

@@ -43,7 +43,7 @@ namespace Heavy_Payload
             Background.Position = new Vector2(aExtents.X * aX, aExtents.Y * aY);
 
             // set rotation
-            Background.Rotation = fX < 9 ? 0.0f : 3.1415927f;
+            Background.Rotation = fX < 9 ? 0.0f : MathHelper.Pi;
 
             // set depth and center origin
             Background.Depth = 0.95f;
