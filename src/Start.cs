@@ -31,7 +31,7 @@ namespace Heavy_Payload
 
         public override int Update(GameTime aGameTime)
         {
-            int rv = (int)Selections.None;
+            int selection = (int)Selections.None;
 
             //Looking for the start button on any of the four controllers; that controller becomes the active player.
             for (PlayerIndex player = PlayerIndex.One; player <= PlayerIndex.Four; player ++)
@@ -44,11 +44,11 @@ namespace Heavy_Payload
                     // MainMenu uses this index to look up the signed-in gamer and to open the
                     // marketplace.
                     Engine.InputManager.PlayerIndex = player;
-                    rv = (int)Selections.Start;
+                    selection = (int)Selections.Start;
                     break;
                 }
             }
-            return rv;
+            return selection;
         }
     }
 }
